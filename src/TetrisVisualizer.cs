@@ -182,6 +182,7 @@ public class TetrisVisualizer : MonoBehaviour {
 			throw new System.Exception("Gluing null block.");
 		}
 		blockDropper.Glue(movingPiece);
+		tetris.GlueBlock();
 		pieceAlreadySwappedSinceLastGlue = false;
 		List<int> poppedLines = new List<int>();
 		tetris.CheckLines(ref poppedLines);
