@@ -3,8 +3,6 @@
 namespace UnityEngine {
 	public enum KeyCode {
 		None,
-		Backspace,
-		Return,
 		Escape,
 		Space
 	}

@@ -21,9 +21,6 @@ namespace UnityEngine {
 				if (c == original) {
 					match = clone;
 				}
-				if (clone is MonoBehaviour) {
-					((MonoBehaviour)clone).Call("Awake");
-				}
 			}
 			return match;
 		}
