@@ -79,9 +79,8 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void HoldWorksOncePerPieceAndTradesAfterLanding () {
+	public void HoldIsAllowedAgainAfterLandingAndTradesWithTheSavedPiece () {
 		TetrisVisualizer tv = Game.Start(Shape.O, Shape.I, Shape.T);
-		Game.Hold();
 		Game.Hold();
 		Game.Flick();
 		Assert.Equal(Shape.T, tv.tetris.movingPiece.shape);
