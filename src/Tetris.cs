@@ -65,14 +65,14 @@ public class Tetris {
 	}
 	public void CheckLines (ref List<int> poppedLines) {
 		for (int y = 0; y < height; y++) {
-			bool hole = true;
+			bool lineFull = true;
 			for (int x = 0; x < width; x++) {
 				if(!field[x,y]){
-					hole = false;
+					lineFull = false;
 					break;
 				}
 			}
-			if(hole){
+			if(lineFull){
 				PopLine(y);
 				if(poppedLines == null){
 					poppedLines = new List<int>();
