@@ -129,8 +129,7 @@ public class Piece{
 	}
 	static int previousRandomShape = 0;
 	public static Piece MakeRandomPiece () {
-		Piece piece = new Piece(GetRandomShape());
-		return piece;
+		return new Piece(GetRandomShape());
 	}
 	
 	internal Piece Clone () {

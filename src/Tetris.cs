@@ -45,8 +45,7 @@ public class Tetris {
 		while(nextQueue.Count <= queueLenght){
 			nextQueue.Enqueue(Piece.MakeRandomPiece());
 		}
-		Piece returnEnquéd = nextQueue.Dequeue();
-		return returnEnquéd;
+		return nextQueue.Dequeue();
 	}
 	public void AddPiece (Piece block) {
 		movingPiece = block;

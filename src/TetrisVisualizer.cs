@@ -252,8 +252,7 @@ public class TetrisVisualizer : MonoBehaviour {
 	}
 
 	internal bool IsMoveRotationPossible (Position movement, int rotation) {
-		Piece returnee = tetris.movingPiece.Clone();
-		return Tetris.MoveRotate(tetris, returnee, movement, rotation);
+		return Tetris.MoveRotate(tetris, tetris.movingPiece.Clone(), movement, rotation);
 	}
 
 	internal bool MoveDownWouldGlue (){

@@ -8,7 +8,7 @@ public class TouchInput : MonoBehaviour {
 	Vector3 inputPos{
 		get {
 			if(Input.touchCount > 0){
-				return (Vector3)Input.touches[0].position;
+				return Input.touches[0].position;
 			}else{
 				return Input.mousePosition;
 			}
