@@ -212,10 +212,10 @@ public class TetrisVisualizer : MonoBehaviour {
 	}
 
 	void RefreshQueue () {
-		Piece[] written = tetris.nextQueue.ToArray();
+		Piece[] queued = tetris.nextQueue.ToArray();
 		for (int i = 0; i < pieceQueue.Length; i++) {
 			// Assumes the queue holds at least as many pieces as there are windows.
-			pieceQueue[i].SetPiece(written[i]);
+			pieceQueue[i].SetPiece(queued[i]);
 		}
 		if(tetris.savedPieceExists){
 			savedPiece.SetPiece(tetris.savedPiece);

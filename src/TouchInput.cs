@@ -22,14 +22,14 @@ public class TouchInput : MonoBehaviour {
 	Vector3 startPos;
 	float lastActionTime;
 	Camera cam;
-	TetrisVisualizer bv;
+	TetrisVisualizer tv;
 	int flickDownCounter = 0;
 	bool slideDownCanLock = false;
 	float flickDownTimeout = -1;
 	float flickDownDelay = 0.2f;
 	void Start () {
 		cam = Camera.main;
-		bv = (TetrisVisualizer)FindObjectOfType(typeof(TetrisVisualizer));
+		tv = (TetrisVisualizer)FindObjectOfType(typeof(TetrisVisualizer));
 	}
 	void Update () {
 		if(BlackBoard.GameInputNotAllowed){
@@ -49,9 +49,9 @@ public class TouchInput : MonoBehaviour {
 			if(Mathf.Abs(movement.x) > sensX){ // sideways notification only triggered by sideways movement
 				hasMovedSideways = true;
 				if(movement.x < 0){
-					bv.MoveLeft();
+					tv.MoveLeft();
 				}else{
-					bv.MoveRight();
+					tv.MoveRight();
 				}
 				flickDownCounter = 0;
 			}else if(movement.y < -sensY || movement.y > sensY*3){
@@ -73,25 +73,25 @@ public class TouchInput : MonoBehaviour {
 			// Two or more quick downward steps within 0.2 s and no sideways motion count as a
 			// flick and hard drop the piece.
 			if(!stopTouch && Time.time < flickDownTimeout && flickDownCounter >= 2 && !hasMovedSideways){ // last move is a slingshot
-				bv.DropPiece();
+				tv.DropPiece();
 			}
 			// A short touch with no other action rotates the piece.
 			if(nothingDoneYet && Time.time-lastActionTime < tapSens){
 				nothingDoneYet = false;
-				bv.RotatePiece(-1);
+				tv.RotatePiece(-1);
 			}
 		}
 	}
 	void SlideDown () {
 		// Since slideDownCanLock is never set, a slide never glues a piece; only gravity or a
 		// flick does.
-		if(slideDownCanLock || !bv.MoveDownWouldGlue()){
-			if(bv.MoveDown()){
+		if(slideDownCanLock || !tv.MoveDownWouldGlue()){
+			if(tv.MoveDown()){
 				stopTouch = true;
 			}
 		}
 	}
 	void SavePiece () {
-		bv.SwapSavedPiece();
+		tv.SwapSavedPiece();
 	}
 }
